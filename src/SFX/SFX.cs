@@ -41,9 +41,10 @@ namespace SFX
 
         public int RunSFX(string executableArgs)
         {
-            // The machine-level TEMP is used here, not the user's. The new GUID subfolder keeps
+            // The machine-level TEMP is used where there is one; outside Windows it is null and the
+            // process TEMP, where Logger writes its log, is used. The new GUID subfolder keeps
             // concurrent runs from sharing files.
-            string processDirectory = Environment.GetEnvironmentVariable("TEMP", EnvironmentVariableTarget.Machine);
+            string processDirectory = Environment.GetEnvironmentVariable("TEMP", EnvironmentVariableTarget.Machine) ?? Environment.GetEnvironmentVariable("TEMP");
             Guid random = Guid.NewGuid();
 
             string extractPath = Path.Combine(processDirectory, random.ToString());
