@@ -1,0 +1,33 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Tests
+{
+    public class SfxTests
+    {
+        [Fact]
+        public void RunsPayloadWithArgumentsAndLeavesOnlyTheLog()
+        {
+            string temp = Directory.CreateTempSubdirectory().FullName;
+            ProcessStartInfo info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "SFX"), "first second");
+            info.Environment["TEMP"] = temp;
+            info.RedirectStandardOutput = true;
+
+            using (Process process = Process.Start(info))
+            {
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+
+                Assert.Equal(0, process.ExitCode);
+                Assert.Contains("running in " + temp + Path.DirectorySeparatorChar, output);
+                Assert.Contains("with arguments: first second", output);
+            }
+
+            string[] left = Directory.GetFileSystemEntries(temp);
+            Assert.Single(left);
+            Assert.Matches(@"SFX_\d{18}\.log$", left[0]);
+        }
+    }
+}
