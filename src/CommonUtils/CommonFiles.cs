@@ -57,9 +57,8 @@ namespace CommonUtils
         {
             try
             {
-                // Splits on CRLF only, so a file using LF alone is handled as one line.
-                // WriteAllLines rejoins with the platform newline and adds one after the last
-                // line.
+                // Splits on CRLF only, so a file using LF alone is handled as one line. The lines
+                // are rejoined with the same CRLF, with nothing appended.
                 string[] ConvertedText = Regex.Split(File.ReadAllText(filename), "\r\n");
 
                 for (int i = 0; i < ConvertedText.Length; i++)
@@ -69,7 +68,7 @@ namespace CommonUtils
                         ConvertedText[i] = ConvertedText[i].Replace(search, replace);
                     }
                 }
-                File.WriteAllLines(filename, ConvertedText);
+                File.WriteAllText(filename, String.Join("\r\n", ConvertedText));
             }
             catch (Exception ex)
             {
