@@ -29,5 +29,23 @@ namespace Tests
             Assert.Single(left);
             Assert.Matches(@"SFX_\d{18}\.log$", left[0]);
         }
+
+        [Fact]
+        public void ReturnsThePayloadsExitCodeWhenItFails()
+        {
+            string temp = Directory.CreateTempSubdirectory().FullName;
+            ProcessStartInfo info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "SFX"));
+            info.Environment["TEMP"] = temp;
+
+            using (Process process = Process.Start(info))
+            {
+                process.WaitForExit();
+
+                // hello.sh exits with 2 when it is given no arguments.
+                Assert.Equal(2, process.ExitCode);
+            }
+
+            Assert.Single(Directory.GetFileSystemEntries(temp));
+        }
     }
 }

@@ -89,7 +89,8 @@ namespace SFX
 
         static int Main(string[] args)
         {
-            // Returns 1 if anything in the run throws, otherwise 0.
+            // Returns the packaged program's exit code (-1 when it can't start), or 1 if anything in
+            // the run throws.
             int returnValue = (int)ReturnCodes.SUCCESS;
 
             try
@@ -98,7 +99,7 @@ namespace SFX
                 Logger.Instance.Log(LogLevel.Debug, "args = " + String.Join(", ", args));
 
                 SFX sfx = new SFX();
-                sfx.RunSFX(String.Join(" ", args));
+                returnValue = sfx.RunSFX(String.Join(" ", args));
             }
             catch (Exception ex)
             {
