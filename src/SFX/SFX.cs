@@ -26,13 +26,13 @@ namespace SFX
             // looked up as "SFX.content.zip".
             string fullResourceName = ASSEMBLY_NAME + "." + resourceName;
 
-            Stream stream = assembly.GetManifestResourceStream(fullResourceName);
+            using Stream stream = assembly.GetManifestResourceStream(fullResourceName);
             if (stream == null) { throw new Exception("Couldn't find embedded resource: " + fullResourceName); }
 
             byte[] fileRes = new byte[stream.Length];
             stream.Read(fileRes, 0, fileRes.Length);
 
-            BinaryWriter wrt = new BinaryWriter(File.Open(output, FileMode.Create));
+            using BinaryWriter wrt = new BinaryWriter(File.Open(output, FileMode.Create));
             wrt.Write(fileRes);
             wrt.Close();
 
