@@ -11,7 +11,7 @@ namespace Tests
         public void RunsPayloadWithArgumentsAndLeavesOnlyTheLog()
         {
             string temp = Directory.CreateTempSubdirectory().FullName;
-            ProcessStartInfo info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "SFX"), "first second");
+            ProcessStartInfo info = new ProcessStartInfo(Path.Combine(AppContext.BaseDirectory, "SFX"), "first \"second third\"");
             info.Environment["TEMP"] = temp;
             info.RedirectStandardOutput = true;
 
@@ -22,7 +22,7 @@ namespace Tests
 
                 Assert.Equal(0, process.ExitCode);
                 Assert.Contains("running in " + temp + Path.DirectorySeparatorChar, output);
-                Assert.Contains("with arguments: first second", output);
+                Assert.Contains("with 2 arguments: first second third", output);
             }
 
             string[] left = Directory.GetFileSystemEntries(temp);

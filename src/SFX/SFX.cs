@@ -3,6 +3,7 @@ using System.IO;
 using System.Diagnostics;
 using System.Reflection;
 using System.Xml;
+using System.Text.RegularExpressions;
 using CommonUtils;
 using System.IO.Compression;
 
@@ -99,7 +100,9 @@ namespace SFX
                 Logger.Instance.Log(LogLevel.Debug, "args = " + String.Join(", ", args));
 
                 SFX sfx = new SFX();
-                returnValue = sfx.RunSFX(String.Join(" ", args));
+                // Each argument is quoted, with its quotes and the backslashes before them or the end
+                // escaped, so the program gets the same arguments even where they hold spaces.
+                returnValue = sfx.RunSFX(String.Join(" ", Array.ConvertAll(args, arg => "\"" + Regex.Replace(Regex.Replace(arg, @"(\\*)""", @"$1$1\"""), @"(\\+)$", "$1$1") + "\"")));
             }
             catch (Exception ex)
             {
