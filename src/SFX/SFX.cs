@@ -45,10 +45,9 @@ namespace SFX
             // The machine-level TEMP is used where there is one; outside Windows it is null and the
             // process TEMP, where Logger writes its log, is used. The new GUID subfolder keeps
             // concurrent runs from sharing files.
-            string processDirectory = Environment.GetEnvironmentVariable("TEMP", EnvironmentVariableTarget.Machine) ?? Environment.GetEnvironmentVariable("TEMP");
-            Guid random = Guid.NewGuid();
+            string tempDirectory = Environment.GetEnvironmentVariable("TEMP", EnvironmentVariableTarget.Machine) ?? Environment.GetEnvironmentVariable("TEMP");
 
-            string extractPath = Path.Combine(processDirectory, random.ToString());
+            string extractPath = Path.Combine(tempDirectory, Guid.NewGuid().ToString());
             Directory.CreateDirectory(extractPath);
 
             Logger.Instance.Log(LogLevel.Standard, "Extracting content.zip from assembly");
