@@ -59,16 +59,16 @@ namespace CommonUtils
             {
                 // Splits on CRLF only, so a file using LF alone is handled as one line. The lines
                 // are rejoined with the same CRLF, with nothing appended.
-                string[] ConvertedText = Regex.Split(File.ReadAllText(filename), "\r\n");
+                string[] lines = Regex.Split(File.ReadAllText(filename), "\r\n");
 
-                for (int i = 0; i < ConvertedText.Length; i++)
+                for (int i = 0; i < lines.Length; i++)
                 {
-                    if (ConvertedText[i].Contains(search))
+                    if (lines[i].Contains(search))
                     {
-                        ConvertedText[i] = ConvertedText[i].Replace(search, replace);
+                        lines[i] = lines[i].Replace(search, replace);
                     }
                 }
-                File.WriteAllText(filename, String.Join("\r\n", ConvertedText));
+                File.WriteAllText(filename, String.Join("\r\n", lines));
             }
             catch (Exception ex)
             {
